@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class WoodenPlatformInteractable : MagicInteractable
+{
+    public override void OnFireEffect()
+    {
+        base.OnFireEffect();
+        SetInactive();
+    }
+}
