@@ -225,8 +225,8 @@ public static class Scenes
         Block("GroundC", assets, 28, -0.5f, 6, 1);
         Block("WallLeft", assets, -7.5f, 3, 1, 6);
         Block("WallRight", assets, 30.5f, 3, 1, 6);
-        Block("PenLeft", assets, 9.5f, 0.5f, 1, 1);
-        Block("PenRight", assets, 14.5f, 0.5f, 1, 1);
+        Block("PenLeft", assets, 9.5f, 0.3f, 1, 0.6f);
+        Block("PenRight", assets, 14.5f, 0.3f, 1, 0.6f);
 
         Interactable<WoodenPlatformInteractable>("Wood", assets, -2, 0.5f, "Platform", true, false);
         Interactable<IceInteractable>("Ice", assets, 1, 0.5f, "Platform", true, false);

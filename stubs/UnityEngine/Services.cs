@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum KeyCode { Space, LeftArrow, RightArrow }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public struct Touch
     {
