@@ -15,6 +15,7 @@ public class Host
     public void Start(string saveFolder)
     {
         Engine.Reset(saveFolder);
+        Application.platform = RuntimePlatform.Android;
         Scenes.Register();
         SceneManager.LoadSceneAsync("Logo");
         Engine.Frame();

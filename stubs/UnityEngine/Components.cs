@@ -33,7 +33,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
     }

@@ -68,7 +68,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform = RuntimePlatform.Android;
+        public static RuntimePlatform platform;
         public static string persistentDataPath = ".";
 
         public static void Quit()
