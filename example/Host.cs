@@ -173,6 +173,8 @@ public class Host
         if (button != null && !button.interactable) line += " locked";
         CanvasGroup group = go.GetComponent<CanvasGroup>();
         if (group != null) line += " alpha " + group.alpha.ToString("0.##", CultureInfo.InvariantCulture);
+        Image image = go.GetComponent<Image>();
+        if (image != null && image.material != null) line += " _Progress " + image.material.GetFloat("_Progress").ToString("0.##", CultureInfo.InvariantCulture);
         return line;
     }
 }

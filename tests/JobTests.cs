@@ -108,12 +108,18 @@ public class JobTests
         using var play = new Play();
         Material material = Get<Image>("LoadSceneController/SceneTransition/Image").material;
         play.Run("wait 1\nclick Canvas/Buttons/Credits");
-        var frames = Enumerable.Range(0, 100).Select(_ => { play.Run("wait 0.02"); return (material.GetFloat("_Progress"), play.Last); }).ToList();
+        var frames = Enumerable.Range(0, 100).Select(_ =>
+        {
+            play.Run("wait 0.02\nlook");
+            return (material.GetFloat("_Progress"), play.Last, play.Lines.Last(l => l.StartsWith("LoadSceneController/SceneTransition/Image")));
+        }).ToList();
         int switched = frames.FindIndex(f => f.Item2 == "scene Credits");
         Assert.True(switched > 30);
         Assert.True(frames.Take(switched).Select(f => f.Item1).SequenceEqual(frames.Take(switched).Select(f => f.Item1).OrderBy(p => p)));
         Assert.Equal(1f, frames[switched - 1].Item1, 3);
         Assert.Equal(-1f, frames.Last().Item1, 3);
+        Assert.EndsWith(" _Progress 1", frames[switched - 1].Item3);
+        Assert.EndsWith(" _Progress -1", frames.Last().Item3);
     }
 
     [Fact]
