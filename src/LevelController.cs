@@ -86,12 +86,14 @@ public class LevelController : MonoBehaviour
 
     public void Restart()
     {
+        currentMode = GameMode.Normal;
         Time.timeScale = 1.0f;
         StartCoroutine(LateRestart());
     }
 
     public void ReturnMainMenu()
     {
+        currentMode = GameMode.Normal;
         Time.timeScale = 1.0f;
         loadSceneController.LoadScene("MainMenu");
     }

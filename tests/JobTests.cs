@@ -150,6 +150,11 @@ public class JobTests
         Assert.Equal(2, play.Count("scene Level1"));
         play.Run("click GameManagement/Canvas/Pause\nclick GameManagement/Canvas/PauseScreen/Return\nclick GameManagement/Canvas/ReturnConfirmScreen/Yes\nwait 2");
         Assert.Equal("scene MainMenu", play.Last);
+        // Restart and Return called straight from the pause mode still load their scene.
+        play.Load("Level1").Run("click GameManagement/Canvas/Pause").Do(() => Level.Restart()).Run("wait 2");
+        Assert.Equal(4, play.Count("scene Level1"));
+        play.Run("click GameManagement/Canvas/Pause").Do(() => Level.ReturnMainMenu()).Run("wait 2");
+        Assert.Equal("scene MainMenu", play.Last);
     }
 
     [Fact]
