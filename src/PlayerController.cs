@@ -53,6 +53,11 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Keep the key press until the next physics step takes it, as the Jump button does
+        if (Input.GetKeyDown(KeyCode.Space))
+        {
+            playerInput.m_JumpDown = true;
+        }
 
         // Check if out of bounds
         if (mapBounds.IsOutOfBounds(transform.position) && !isDead)
@@ -112,7 +117,7 @@ public class PlayerController : MonoBehaviour
         {
             velocity.x = 0;
         }
-        if ((Input.GetKeyDown(KeyCode.Space) || playerInput.m_JumpDown) && jumpCoolDown <= 0)
+        if (playerInput.m_JumpDown && jumpCoolDown <= 0)
         {
 
             // Add vertical speed instead of addForce, disable gravity temporarily

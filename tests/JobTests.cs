@@ -173,6 +173,9 @@ public class JobTests
         play.Run("touch GameManagement/Canvas/Jump\nlift\nwait 1.5");
         Assert.Equal(1, play.Count("sound Jump"));
         Assert.InRange(Pos("GameAssets/Wizard").y, 0.46f, 0.62f);
+        // A press in a frame with no physics step (slowed time while spell casting) still jumps.
+        play.Run("touch GameAssets/Wood\nlift\nkey space down\nkey space up\nwait 0.3");
+        Assert.Equal(2, play.Count("sound Jump"));
     }
 
     [Fact]
