@@ -89,7 +89,7 @@ public class PlayerController : MonoBehaviour
 
         // Get inputs
         velocity = rb.velocity;
-        if (Input.GetAxis("Horizontal") == 1 || playerInput.m_RightDown)
+        if (Input.GetAxisRaw("Horizontal") == 1 || playerInput.m_RightDown)
         {
             velocity.x = moveSpeed;
             visual.transform.localScale = new Vector3(0.3f, 0.3f, 1f);
@@ -101,7 +101,7 @@ public class PlayerController : MonoBehaviour
                 velocity.x = 0;
             }
         }
-        else if (Input.GetAxis("Horizontal") == -1 || playerInput.m_LeftDown)
+        else if (Input.GetAxisRaw("Horizontal") == -1 || playerInput.m_LeftDown)
         {
             velocity.x = -moveSpeed;
             visual.transform.localScale = new Vector3(-0.3f, 0.3f, 1f);
@@ -113,7 +113,7 @@ public class PlayerController : MonoBehaviour
                 velocity.x = 0;
             }
         }
-        else if (Input.GetAxis("Horizontal") == 0)
+        else if (Input.GetAxisRaw("Horizontal") == 0)
         {
             velocity.x = 0;
         }

@@ -32,7 +32,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
 
         /// <summary>Only "Horizontal": -1, 0 or 1 from the left and right keys.</summary>
-        public static float GetAxis(string axisName) =>
+        public static float GetAxisRaw(string axisName) =>
             (held.Contains(KeyCode.RightArrow) ? 1 : 0) - (held.Contains(KeyCode.LeftArrow) ? 1 : 0);
 
         public static void SetKey(KeyCode key, bool down)
