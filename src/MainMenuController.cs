@@ -103,6 +103,7 @@ public class MainMenuController : MonoBehaviour
         if (globalValues.maxLevel != 0)
         {
 
+            continueBtn.interactable = true;
             continueBtn.onClick.AddListener(OnContinue);
         }
         else
@@ -148,6 +149,7 @@ public class MainMenuController : MonoBehaviour
     {
         globalValues.maxLevel = globalValues.levelNames.Length;
         globalValues.SaveData();
+        UpdateContinueListeners();
     }
    
 }
