@@ -53,8 +53,8 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Keep the key press until the next physics step takes it, as the Jump button does
-        if (Input.GetKeyDown(KeyCode.Space))
+        // Keep the key press until the next physics step takes it (none while paused)
+        if (Input.GetKeyDown(KeyCode.Space) && Time.timeScale > 0)
         {
             playerInput.m_JumpDown = true;
         }
