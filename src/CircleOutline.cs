@@ -72,9 +72,9 @@ public class CircleOutline : ModifiedShadow
                            this.m_sampleIncrement)) * this.m_circleCount / 2;
 
         // One vertex block per sample, plus the original block.
-        var neededCpacity = copyCount * (sampleTotal + 1);
-        if (verts.Capacity < neededCpacity)
-            verts.Capacity = neededCpacity;
+        var neededCapacity = copyCount * (sampleTotal + 1);
+        if (verts.Capacity < neededCapacity)
+            verts.Capacity = neededCapacity;
 
         var start = 0;
         var sampleCount = this.m_firstSample;

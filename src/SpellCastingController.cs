@@ -48,7 +48,7 @@ public class SpellCastingController : MonoBehaviour
         SpellCastingAnim.clip = SpellCastingAnim.GetClip("SpellCastIn");
         SpellCastingAnim.Play();
 
-        // Modity audio
+        // Modify audio
         audioManager.SetBGMPitch(0.5f);
         audioManager.StartLowPassEffect();
 
@@ -92,7 +92,7 @@ public class SpellCastingController : MonoBehaviour
             SpellCastingAnim.clip = SpellCastingAnim.GetClip("SpellCastOut");
             SpellCastingAnim.Play();
 
-            // Modity audio
+            // Modify audio
             audioManager.SetBGMPitch(1f);
             audioManager.EndLowPassEffect();
         }
@@ -132,7 +132,7 @@ public class SpellCastingController : MonoBehaviour
         SpellCastingAnim.clip = SpellCastingAnim.GetClip("SpellCastOut");
         SpellCastingAnim.Play();
 
-        // Modity audio
+        // Modify audio
         audioManager.SetBGMPitch(1f);
         audioManager.EndLowPassEffect();
 
@@ -184,8 +184,8 @@ public class SpellCastingController : MonoBehaviour
         go.transform.localEulerAngles = new Vector3(-90, 0, 0);
         // Wait for some time
         yield return new WaitForSeconds(1.0f);
-        var iceEmmission = go.GetComponent<ParticleSystem>().emission;
-        iceEmmission.enabled = false;
+        var iceEmission = go.GetComponent<ParticleSystem>().emission;
+        iceEmission.enabled = false;
 
         // Destroy gameobject
         yield return new WaitForSeconds(2.0f);
