@@ -58,11 +58,11 @@ public class Enemy1MoveController : MonoBehaviour
             movingDir = Vector2.right;
         }
         
-        if (CheckIfTouchesWater((Vector2)whiskerRight))
+        if (CheckIfTouchesWater(whiskerRight))
         {
             movingDir = Vector2.left;
         }
-        if (CheckIfTouchesWater((Vector2)whiskerLeft))
+        if (CheckIfTouchesWater(whiskerLeft))
         {
             movingDir = Vector2.right;
         }
@@ -118,7 +118,7 @@ public class Enemy1MoveController : MonoBehaviour
                             // from behind is not a wall.
                             var hitDirection = hitResult.transform.localPosition - transform.localPosition;
                             bool isHitResultOnDirection = Vector2.Dot(
-                                (Vector2)hitDirection, 
+                                hitDirection, 
                                 direction
                             ) > 0;
                             if (isHitResultOnDirection)
@@ -169,8 +169,7 @@ public class Enemy1MoveController : MonoBehaviour
     {
         // Shows the left whisker.
         Gizmos.color = Color.blue;
-        Gizmos.DrawLine(transform.position, transform.position + new Vector3(
-            -0.7f, -0.6f, 0));
+        Gizmos.DrawLine(transform.position, transform.position + whiskerLeft);
     }
 
 }
