@@ -213,7 +213,7 @@ public class GestureController : MonoBehaviour
 
         var cleanedUpPoints = CleanUpNearPoints(points);
 
-        Gesture candidate = new Gesture(CleanUpNearPoints(points).ToArray());
+        Gesture candidate = new Gesture(cleanedUpPoints.ToArray());
         // A single remaining point is too little to classify, so the result is "NULL" with score
         // 0.
         if (cleanedUpPoints.Count == 1)

@@ -52,7 +52,7 @@ public class GoalController : MonoBehaviour
         if (nextSceneName == "")
         {
             int curLevelNo = levelController.currentLevelNo;
-            if ((curLevelNo) < globalValues.levelNames.Length)
+            if (curLevelNo < globalValues.levelNames.Length)
             {
                 nextSceneName = globalValues.levelNames[curLevelNo];
             }

@@ -44,7 +44,7 @@ public class IceInteractable : MagicInteractable
                 continue;
             }
 
-            if (iceObj.GetComponent<IceInteractable>().isAffectedByMagic)
+            if (iceObj.isAffectedByMagic)
             {
                 continue;
             }

@@ -14,7 +14,7 @@ public class SpecialCameraForLevel10 : MonoBehaviour
     void Start()
     {
         isInSpecialArea = false;
-        player = GameObject.Find("GameAssets/Wizard").gameObject;
+        player = GameObject.Find("GameAssets/Wizard");
         initPos = transform.localPosition;
 
         float mapHeight = this.GetComponent<Camera>().orthographicSize;
