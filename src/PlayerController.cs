@@ -200,17 +200,17 @@ public class PlayerController : MonoBehaviour
                 if (MathUtils.isLayerInLayerMask(r.transform.gameObject.layer, platformLayer))
                 {
 
-                    // If this is a moving platform, then need to check if this platform is higher then the ground now
+                    // A moving platform counts only when the player is above its top
                     if (MathUtils.isLayerInLayerMask(r.transform.gameObject.layer, LayerMask.GetMask("MovingPlatform")))
                     {
                         GameObject platform = r.transform.gameObject;
 
 
-                        float bottomPlatformToGround = this.GetComponentInChildren<BoxCollider2D>().bounds.min.y;
-                        float topPlatformToGround = platform.GetComponent<BoxCollider2D>().bounds.max.y;
+                        float playerBottom = this.GetComponentInChildren<BoxCollider2D>().bounds.min.y;
+                        float platformTop = platform.GetComponent<BoxCollider2D>().bounds.max.y;
 
 
-                        if (bottomPlatformToGround > topPlatformToGround)
+                        if (playerBottom > platformTop)
                         {
                             return true;
                         }
@@ -252,15 +252,15 @@ public class PlayerController : MonoBehaviour
                 {
                     
 
-                    // If this is a moving platform, then need to check if this platform is higher then the ground now
+                    // A moving platform counts only when the player is above its top
                     GameObject platform = r.transform.gameObject;
 
 
-                    float bottomPlatformToGround = this.GetComponentInChildren<BoxCollider2D>().bounds.min.y;
-                    float topPlatformToGround = platform.GetComponent<BoxCollider2D>().bounds.max.y;
+                    float playerBottom = this.GetComponentInChildren<BoxCollider2D>().bounds.min.y;
+                    float platformTop = platform.GetComponent<BoxCollider2D>().bounds.max.y;
 
 
-                    if (bottomPlatformToGround > topPlatformToGround)
+                    if (playerBottom > platformTop)
                     {
                         return true;
                     }
