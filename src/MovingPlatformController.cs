@@ -138,9 +138,7 @@ public class MovingPlatformController : MonoBehaviour
             return;
         }
         
-        {
-            rb.velocity = (nextTargetPoint - transform.localPosition).normalized * movingSpeed;
-        }
+        rb.velocity = (nextTargetPoint - transform.localPosition).normalized * movingSpeed;
     }
 
     private void UpdateScheme3()
